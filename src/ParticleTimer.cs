@@ -1,0 +1,66 @@
+using UnityEngine;
+using System.Collections;
+
+public class ParticleTimer : MonoBehaviour{
+
+    public float waiting = 0.0f;
+    public float duration;
+    public bool isDestroy;
+    public GameObject root;
+    public bool isEnemy = false;
+
+    ParticleEmitter emmitter;
+
+    //初始化
+    void Awake()
+    {
+        emmitter = GetComponent<ParticleEmitter>();
+        if (emmitter != null)
+        {
+            emmitter.emit = false;
+        }
+    }
+    // Use this for initialization
+    void Start()
+    {
+        StartCoroutine(DoWaiting());
+    }
+
+    IEnumerator DoWaiting()
+    {
+        yield return new WaitForSeconds(waiting);
+
+        if (emmitter != null)
+        {
+            emmitter.emit = true;
+        }
+
+        StartCoroutine(DoDestroy());
+    }
+
+    IEnumerator DoDestroy()
+    {
+        yield return new WaitForSeconds(duration);
+        if (isDestroy == false)
+        {
+            if (emmitter != null)
+            {
+                emmitter.emit = false;
+            }
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
+
+        if (root != null)
+        {
+            if (isEnemy)
+            {
+                GameConstants.CurrtEnemyNum--;
+                GameConstants.KillEnemyNum++;
+            }
+            Destroy(root);
+        }
+    }
+}
