@@ -136,7 +136,8 @@ public class DialogCtr : MonoBehaviour {
 	
 	private void ClickOfferWallGems()
 	{
-		
+		ThirdPartUtil.ShowOfferWall();
+		Hide();
 	}
 	
 	void Show(){

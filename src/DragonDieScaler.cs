@@ -55,6 +55,9 @@ public class DragonDieScaler : MonoBehaviour {
 	}
 	
 	void CleanUp(){
+		// Counted as EnemyAI2d's fade-out counts the other enemies, so StageLogic.IsEnd can end the stage.
+		GameConstants.CurrtEnemyNum--;
+		GameConstants.KillEnemyNum++;
 		dieEffectPrefab=null;
 		Object.Destroy(gameObject);
 	}

@@ -82,7 +82,7 @@ public class MusicManager : MonoBehaviour
 		this.audio.Play ();
 	}
 	
-	public void PlaySound (int clipId, float volume)
+	public void PlaySound (int clipId, float volume = 1f)
 	{
 		if (GameConstants.EffectSoundOn == 1) {
 			this.audio.PlayOneShot (clips [clipId], volume);
