@@ -277,7 +277,14 @@ public static class Scenes
 		ice.MagicBar = ui.magicBar;
 		ice.lowManaAnim = Marker("IceLowMana");
 		var lightning = ui.CD3.gameObject.AddComponent<LightMagicCtr>();
-		lightning.LightPrefab = Prefab(() => Spell<LightLogic>("Lightning"));
+		lightning.LightPrefab = Prefab(() =>
+		{
+			GameObject bolt = Spell<LightLogic>("Lightning");
+			var timer = bolt.AddComponent<ParticleTimer>();
+			timer.duration = 0.5f;
+			timer.isDestroy = true;
+			return bolt;
+		});
 		lightning.MagicBar = ui.magicBar;
 		lightning.lowManaAnim = Marker("LightLowMana");
 		ui.CD_BB = SoldierButton("CD_BB");
@@ -548,8 +555,9 @@ public static class Scenes
 	/// <summary>The final boss: its boss object leaves this holder when it starts.</summary>
 	static GameObject HZFinalBoss()
 	{
-		GameObject holder = Obj("HZFinalBoss", x: 2.3f);
+		GameObject holder = Obj("HZFinalBoss");
 		Boss("HZBoss", true).transform.parent = holder.transform;
+		holder.transform.position = new Vector3(2.3f, 0, 0);
 		return holder;
 	}
 

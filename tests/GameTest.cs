@@ -51,6 +51,8 @@ public abstract class GameTest : IDisposable
 		GameConstants.Stage = stage;
 		GameConstants.GetCurrtData();
 		EngineHost.LoadScene(Scenes.Battle);
+		// StageList starts and places the stage; its waves start and place their enemies.
+		EngineHost.Step(Frame);
 		EngineHost.Step(Frame);
 		return Camera.main.GetComponent<UICtr>();
 	}
