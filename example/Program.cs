@@ -140,7 +140,7 @@ public class Watcher
 		waves = w;
 		soldiers = s;
 		bosses = b;
-		if (GameConstants.KillEnemyNum > kills) say("enemy killed (" + GameConstants.KillEnemyNum + " of " + GameConstants.TotalEnemyNum + ")");
+		if (GameConstants.KillEnemyNum > kills) say("enemy killed (" + GameConstants.KillEnemyNum + (GameConstants.TotalEnemyNum > 0 ? " of " + GameConstants.TotalEnemyNum : "") + ")");
 		kills = GameConstants.KillEnemyNum;
 		Castle castle = Camera.main?.GetComponent<Castle>();
 		if (castle != null && castleLife >= 0 && castle.life < castleLife) say("castle hit: life " + castle.life + " of " + castle.totalLife);
