@@ -73,13 +73,13 @@ public static class Program
 		UICtr ui = Camera.main.GetComponent<UICtr>();
 		bool story = GameConstants.Stage == 0;
 		float nextTrain = 3, nextSpell = 6;
+		bool aimed = false;
 		for (float t = 0; t < 600; t += Frame)
 		{
 			if (EngineHost.LoadedScenes.Count > scenes) return true;
-			if (!story && ui != null && ui.loadingDoor.levelLoadEnd && !StageList.StageStart)
+			if (!story && ui != null && StageList.StageStart && !aimed)
 			{
-				// The battle's ready cue is not among the scripts: the host gives it once the door is open.
-				StageList.StageStart = true;
+				aimed = true;
 				say("the battle starts");
 				EngineHost.SetMouse(new Vector3(800, 220), true);
 				watch.Step();

@@ -70,6 +70,9 @@ public class UICtr : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		// Outside the story the battle starts once its loading door has opened.
+		if(!StageList.StageStart && loadingDoor.levelLoadEnd && GameConstants.Stage != 0)
+			StageList.StageStart = true;
 		// Escape pauses only while the loading door object is inactive.
 		if(Input.GetKeyDown(KeyCode.Escape)&& GameConstants.Stage != 0 && Time.timeScale == 1.0f && !loadingDoor.gameObject.active){
 			ClickPause();

@@ -26,7 +26,7 @@ public class ArcheryTests : GameTest
 		Touch(new Vector3(300, 0, 0));
 		Run(1);
 		Assert.Equal(0, Played.Count(s => s == "sound0"));
-		StageList.StageStart = true;
+		WaitForStart();
 		Touch(new Vector3(300, 0, 0));
 		Assert.Equal(0, bow.currWp.transform.eulerAngles.z, 2);
 		Assert.True(RunUntil(() => enemy.IsDied(), 5));
@@ -77,7 +77,7 @@ public class ArcheryTests : GameTest
 		Battle(1);
 		Assert.Equal(6, FindAll<Arrow>().First(a => a.name == "ArrowUp").damage, 3);
 		Assert.Equal(6, FindAll<Arrow>().First(a => a.name == "ArrowDown").damage, 3);
-		StageList.StageStart = true;
+		WaitForStart();
 		Touch(new Vector3(300, 0, 0));
 		Assert.Equal(3, FindAll<Arrow>().Count(a => a.name.EndsWith("(Clone)")));
 		Run(2.2f);

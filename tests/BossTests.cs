@@ -15,7 +15,7 @@ public class BossTests : GameTest
 		Battle(25);
 		BossAI3d boss = Find<BossAI3d>();
 		Assert.Null(boss.transform.parent);
-		StageList.StageStart = true;
+		WaitForStart();
 		EnemyAI2d minion = Spawn(1.5f, 0.3f);
 		Vector3 bow = Camera.main.WorldToScreenPoint(Find<ArrowCtr>().currWp.transform.position);
 		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(boss.transform.position), true);
@@ -36,7 +36,7 @@ public class BossTests : GameTest
 	public void The_boss_walks_to_its_line_attacks_the_castle_is_stunned_by_a_spell_and_roars_back()
 	{
 		Battle(25);
-		StageList.StageStart = true;
+		WaitForStart();
 		BossAI3d boss = Find<BossAI3d>();
 		EnemyAI2d life = boss.GetComponent<EnemyAI2d>();
 		Assert.True(RunUntil(() => boss.transform.position.x <= 0.6f, 15));
@@ -60,7 +60,7 @@ public class BossTests : GameTest
 	public void The_boss_strikes_the_soldiers_in_its_reach_and_away_from_its_line_casts_its_magic_when_ready()
 	{
 		UICtr ui = Battle(25);
-		StageList.StageStart = true;
+		WaitForStart();
 		BossAI3d boss = Find<BossAI3d>();
 		ui.SendMessage("ClickQB");
 		Run(1.1f);

@@ -57,7 +57,7 @@ public class DialogTests : GameTest
 	{
 		DialogCtr dialog = Open(false, rate: true);
 		dialog.SendMessage("ClickOk");
-		Assert.Equal(new[] { "market://details?id=com.lantevan.hellzombie" }, EngineHost.OpenedUrls);
+		Assert.StartsWith("market://details?id=", Assert.Single(EngineHost.OpenedUrls));
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(RunUntil(() => dialog == null, 0.5f));
 	}

@@ -57,6 +57,9 @@ public abstract class GameTest : IDisposable
 		return Camera.main.GetComponent<UICtr>();
 	}
 
+	/// <summary>Runs until the battle's door has opened and the battle has started by itself.</summary>
+	protected static void WaitForStart() => Assert.True(RunUntil(() => StageList.StageStart, 1.5f));
+
 	protected static void Run(float seconds) => EngineHost.Run(seconds, Frame);
 	protected static bool RunUntil(Func<bool> done, float seconds) => EngineHost.RunUntil(done, seconds, Frame);
 	protected static T Find<T>() where T : Component => EngineHost.FindAll<T>().FirstOrDefault();

@@ -61,6 +61,7 @@ public class PauseAndStoryTests : GameTest
 		Assert.True(story.hero1.activeSelf);
 		Run(2.4f);
 		Assert.True(story.hero1Speek1.activeSelf);
+		Assert.False(StageList.StageStart);
 		Assert.Equal(2, FindAll<SoldiersAI2d>().Length);
 		Assert.NotEqual(0, Find<ArrowCtr>().currWp.transform.eulerAngles.z);
 		Run(5.5f);

@@ -6,21 +6,27 @@ using Xunit;
 public class StageTests : GameTest
 {
 	[Fact]
-	public void A_stage_loads_its_prefab_music_and_totals_and_its_progress_starts_with_StageStart()
+	public void A_stage_loaded_through_the_menu_door_loads_its_prefab_music_and_totals_and_starts_once_its_door_opens()
 	{
-		Battle(1);
-		Assert.NotNull(GameObject.Find("stage1(Clone)"));
+		Seed();
+		GameConstants.Stage = 2;
+		EngineHost.LoadScene("MainMenuUI");
+		Run(1.1f);
+		Find<LoadingDoorCtr>().DoClose();
+		EngineHost.Step(Frame);
+		EngineHost.Step(Frame);
+		Assert.NotNull(GameObject.Find("stage2(Clone)"));
 		Assert.Equal("MusicManagerGame(Clone)", GameObject.FindGameObjectWithTag("MM").name);
 		Assert.Contains("GAME_BG", Played);
 		Assert.Null(GameObject.FindGameObjectWithTag("StoryLevelManager"));
 		Assert.Equal(8, GameConstants.TotalEnemyNum);
-		Assert.Equal((205 + 25) / 8, GameConstants.KillBonus);
+		Assert.Equal((205 + 25 * 2) / 8, GameConstants.KillBonus);
 		Transform thumb = GameObject.Find("ProgressThumb").transform;
-		Run(1);
+		Run(0.9f);
+		Assert.False(StageList.StageStart);
 		Assert.Equal(-270, thumb.localPosition.x);
-		StageList.StageStart = true;
-		Run(1);
-		Assert.True(thumb.localPosition.x > -270);
+		Assert.True(RunUntil(() => FindAll<EnemyAI2d>().Any(e => e.enabled) && thumb.localPosition.x > -270, 3));
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -56,9 +62,9 @@ public class StageTests : GameTest
 		Assert.All(enemies.Where(e => e.transform.position.y >= GameConstants.SkyLine), e => Assert.Equal("Dragon", e.tag));
 		Assert.Contains(enemies, e => e.name == "Enemy2_3(Clone)");
 		GameObject wave = GameObject.Find("Wave0");
-		Run(1);
+		Run(0.9f);
 		Assert.Equal(2.4f, wave.transform.position.x);
-		StageList.StageStart = true;
+		WaitForStart();
 		Assert.True(RunUntil(() => wave == null, 1.5f));
 		EnemyAI2d[] released = enemies.Where(e => e.enabled).ToArray();
 		Assert.Equal(4, released.Length);
@@ -70,7 +76,7 @@ public class StageTests : GameTest
 	public void A_boss_marker_warns_at_2_6_and_spawns_its_boss_at_the_spawn_point()
 	{
 		Battle(10);
-		StageList.StageStart = true;
+		WaitForStart();
 		BossWave marker = Find<BossWave>();
 		Assert.True(RunUntil(() => GameObject.Find("Warning(Clone)") != null, 30));
 		Assert.InRange(marker.transform.position.x, 2.2f, 2.6f);
