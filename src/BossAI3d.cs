@@ -325,6 +325,7 @@ public class BossAI3d : MonoBehaviour {
 					// A fair coin between fire rain and summoning. The Hu Zhen boss always
 					// summons.
 					if (Random.Range (0, 2) == 0 && !isHZBoss) {
+						magicDuring = Magic3During;
 						attackType = ATTACK_MAGIC_2;
 						isMagicInvalid = false;
 						if (fireRainStart != null && !fireRainStart.active)
@@ -339,7 +340,7 @@ public class BossAI3d : MonoBehaviour {
 						StartCoroutine (MagicCallEnemys ());
 					}
 				} else {
-					if (attackType == ATTACK_MAGIC_3 && IsMagicEnd ()) {
+					if ((attackType == ATTACK_MAGIC_2 || attackType == ATTACK_MAGIC_3) && IsMagicEnd ()) {
 						magicCD = MagicInterval;
 						if (hasSoldier)
 							state = State.ATTACK_LAND;
@@ -741,9 +742,11 @@ public class BossAI3d : MonoBehaviour {
 
 		for (int i = 0; i < soldiers.Count; i++) {
 			// The null check comes first, because a destroyed GameObject compares equal to null in
-			// Unity and GetComponent on it would fail.
-			if (soldiers[i] == null || ((GameObject)soldiers[i]).GetComponent<SoldiersAI2d>().IsDied()) {
+			// Unity and GetComponent on it would fail. The check is made on the GameObject type, as
+			// an object-typed check misses it.
+			if ((GameObject)soldiers[i] == null || ((GameObject)soldiers[i]).GetComponent<SoldiersAI2d>().IsDied()) {
 				soldiers.Remove(soldiers[i]);
+				i--;
 			}
 		}
 

@@ -10,14 +10,20 @@ public class CountdownTimer : MonoBehaviour {
 	
 	/// <summary>
 	/// The state is static and the object survives scene loads, so the countdown carries across
-	/// scenes. Every Awake advances the stage.
+	/// scenes. Only the first object starts it; a copy from a later load of its scene is destroyed.
 	/// </summary>
+	private static CountdownTimer instance;
 	private static bool isStart;
 	private static float timer = 0;
 	private static bool isCompleted;
 	private static int step;
 	private static float frame = 0;
 	void Awake () {
+		if (instance != null) {
+			Destroy (gameObject);
+			return;
+		}
+		instance = this;
 		DontDestroyOnLoad (gameObject);
 		DoStart ();
 	}

@@ -210,8 +210,9 @@ public class DailyTaskManager : MonoBehaviour {
 			ResetTask();
 
 
-		} else {  //the day you don't complete the task;
+		} else if (task1 == 0) {  //the day you don't complete the task;
 				  // In order to prevent cheating,here use the PlayerPrefs to save the progress.
+				  // Read once a session: later the counters in memory are the newer ones.
 					GetTaskProgress();		//read task progress from PlayerPrefs
 				}
 	}

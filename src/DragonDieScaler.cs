@@ -20,10 +20,8 @@ public class DragonDieScaler : MonoBehaviour {
 		musicManager = GameObject.FindGameObjectWithTag("MM").GetComponent<MusicManager>();
 		if(isPause){
 			sprite=gameObject.GetComponent<tk2dAnimatedSprite>();
-		}else{
-			// The blood prefab is loaded only when isPause is false.
-			dieEffectPrefab=(GameObject)Resources.Load(locDragon,typeof(GameObject));
 		}
+		dieEffectPrefab=(GameObject)Resources.Load(locDragon,typeof(GameObject));
 	}
 	
 	public void DieAnim(){

@@ -81,8 +81,8 @@ public class IceMagicCtr : MonoBehaviour {
 				lv = 0;
 				count = 0;
 				isEnd = false;
-				InitMagic();
 				isFirst = true;
+				InitMagic();
 				isOnceEnd = false;
 				return true;
 			}

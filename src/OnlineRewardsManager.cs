@@ -96,7 +96,7 @@ public class OnlineRewardsManager : MonoBehaviour {
 		rewardBtnComplete.SetActive(false);
 		enterBtnAnim.enabled = false;
 		// Puts back the rotation the button animation changed.
-		enterBtnAnim.gameObject.transform.rotation = new Quaternion(0,0,0,0);
+		enterBtnAnim.gameObject.transform.rotation = Quaternion.identity;
 	}
 
 	void ClickClose(){

@@ -2,6 +2,7 @@ using UnityEngine;
 using Lantevan.GlobalKnowledge;
 using System.Collections;
 using System;
+using System.Globalization;
 
 public class QuasaRixAdsServerCtr : MonoBehaviour
 {
@@ -35,14 +36,14 @@ public class QuasaRixAdsServerCtr : MonoBehaviour
                 //解析admob
                 ADMOB_ID = strs [2].Split (separator3, StringSplitOptions.RemoveEmptyEntries) [1];
                 //解析offerwall
-                OFFERWALL_TJ_PER = float.Parse (strs [3].Split (separator2, StringSplitOptions.RemoveEmptyEntries) [0]);
-                OFFERWALL_SP_PER = float.Parse (strs [3].Split (separator2, StringSplitOptions.RemoveEmptyEntries) [1]);
+                OFFERWALL_TJ_PER = float.Parse (strs [3].Split (separator2, StringSplitOptions.RemoveEmptyEntries) [0], CultureInfo.InvariantCulture);
+                OFFERWALL_SP_PER = float.Parse (strs [3].Split (separator2, StringSplitOptions.RemoveEmptyEntries) [1], CultureInfo.InvariantCulture);
                 //解析discount
                 DISCOUNT_STR = strs [4];
                 //解析fullscreenad
-                AD_FTGAMES_PER = float.Parse (strs [5].Split (separator2, StringSplitOptions.RemoveEmptyEntries) [0]);
-                AD_CHARTBOOST_PER = float.Parse (strs [5].Split (separator2, StringSplitOptions.RemoveEmptyEntries) [1]);
-                AD_APPLOVIN_PER = float.Parse (strs [5].Split (separator2, StringSplitOptions.RemoveEmptyEntries) [2]);
+                AD_FTGAMES_PER = float.Parse (strs [5].Split (separator2, StringSplitOptions.RemoveEmptyEntries) [0], CultureInfo.InvariantCulture);
+                AD_CHARTBOOST_PER = float.Parse (strs [5].Split (separator2, StringSplitOptions.RemoveEmptyEntries) [1], CultureInfo.InvariantCulture);
+                AD_APPLOVIN_PER = float.Parse (strs [5].Split (separator2, StringSplitOptions.RemoveEmptyEntries) [2], CultureInfo.InvariantCulture);
 
             } catch (IndexOutOfRangeException err) {
                 Debug.Log (err);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -67,12 +68,29 @@ public class BossTests : GameTest
 		SoldiersAI2d[] soldiers = FindAll<SoldiersAI2d>();
 		Assert.True(RunUntil(() => soldiers.All(s => s.life < 100), 20));
 		Assert.True(Played.Contains("sound25") || Played.Contains("sound27"));
-		foreach (SoldiersAI2d s in soldiers) s.BeInjured(10000);
+		Object.Destroy(soldiers[0].gameObject);
+		soldiers[1].BeInjured(10000);
 		Assert.True(RunUntil(() => boss.transform.position.x <= 0.6f, 5));
 		Run(18);
 		Assert.Null(GameObject.Find("BossCallWave0(Clone)") ?? GameObject.Find("BossCallWave1(Clone)"));
 		boss.GetComponent<EnemyAI2d>().HitByMagic_Fire(1, 1);
 		Assert.True(RunUntil(() => (GameObject.Find("BossCallWave0(Clone)") ?? GameObject.Find("BossCallWave1(Clone)")) != null, 8));
 		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void Away_from_its_line_the_boss_walks_on_once_its_fire_rain_is_cast()
+	{
+		Battle(25);
+		WaitForStart();
+		BossAI3d boss = Find<BossAI3d>();
+		boss.isHZBoss = false;
+		FieldInfo speed = typeof(BossAI3d).GetField("moveSpeed", BindingFlags.NonPublic | BindingFlags.Instance);
+		speed.SetValue(boss, 0f);
+		Assert.True(RunUntil(() => GameObject.Find("FireRain(Clone)") != null, 80));
+		speed.SetValue(boss, -0.15f);
+		float x = boss.transform.position.x;
+		Run(4);
+		Assert.True(boss.transform.position.x < x);
 	}
 }

@@ -92,6 +92,9 @@ public class DailyTaskTests : GameTest
 		Assert.False(DailyTaskManager.isTask2_TrainSoldiers());
 		EngineHost.LoadScene("BuyUI");
 		Assert.Equal(60, PlayerPrefs.GetInt("TASK2_COUNTER"));
+		DailyTaskManager.task1Counter++;
+		Menu();
+		Assert.Equal(38, DailyTaskManager.task1Counter);
 	}
 
 	[Fact]

@@ -42,6 +42,12 @@ public class EnemyTests : GameTest
 		Assert.Equal(coins + GameConstants.KillBonus, GameConstants.GetCoin());
 		Assert.True(RunUntil(() => dragon == null, 2));
 		Assert.Equal(1, GameConstants.KillEnemyNum);
+
+		Camera.main.GetComponent<EnemyList>().skyList[0].GetComponent<DragonDieScaler>().isPause = true;
+		dragon = Spawn(0.2f, 0.35f, sky: true);
+		dragon.BeInjured(100);
+		Assert.True(RunUntil(() => dragon == null, 2));
+		Assert.Equal(2, GameConstants.KillEnemyNum);
 	}
 
 	[Fact]

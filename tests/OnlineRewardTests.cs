@@ -43,8 +43,14 @@ public class OnlineRewardTests : GameTest
 	[Fact]
 	public void Each_later_step_lasts_its_own_time_and_pays_its_own_reward_and_the_fifth_leads_back_to_the_first()
 	{
-		OnlineRewardsManager online = Menu();
-		EngineHost.Run(90, 1);
+		Menu();
+		EngineHost.Run(45, 1);
+		EngineHost.LoadScene("MainMenuUI");
+		EngineHost.Run(20, 1);
+		// The copy the second load made is destroyed after its first frame.
+		Assert.InRange(CountdownTimer.GetTime(), 24, 25);
+		EngineHost.Run(25, 1);
+		OnlineRewardsManager online = Find<OnlineRewardsManager>();
 		online.SendMessage("ClickReward");
 		foreach (var (step, seconds, coins, gems) in new[] { (online.step2Obj, 210, 100, 1), (online.step3Obj, 450, 400, 1), (online.step4Obj, 810, 500, 2), (online.step5Obj, 1200, 1000, 5) })
 		{

@@ -75,6 +75,8 @@ public class SpellTests : GameTest
 		Run(0.5f);
 		Assert.Equal(3, Played.Count(s => s == "sound4"));
 		Assert.True(life - enemy.life >= 45);
+		Assert.True(RunUntil(() => ice.StartMagic(new Vector3(1.0f, -0.26f, 0)), 10));
+		Assert.Contains(FindAll<IceTail>(), t => Mathf.Abs(t.transform.position.x + 1f) < 0.01f && t.transform.position.y == -0.26f);
 	}
 
 	[Fact]
