@@ -34,8 +34,8 @@ public class ArrowMan_Arrow : MonoBehaviour {
         {
             if (other.gameObject.tag == "Dragon")
             {
-                EnemyAI2d dragonWarning = other.gameObject.GetComponent<EnemyAI2d>();
-                dragonWarning.BeInjured(damage);
+                EnemyAI2d enemy = other.gameObject.GetComponent<EnemyAI2d>();
+                enemy.BeInjured(damage);
                 Destroy(gameObject);
                 isDied = true;
             }
@@ -44,8 +44,8 @@ public class ArrowMan_Arrow : MonoBehaviour {
         else {
             if (other.gameObject.tag == "Enemy")
             {
-                EnemyAI2d dragonWarning = other.gameObject.GetComponent<EnemyAI2d>();
-                dragonWarning.BeInjured(damage);
+                EnemyAI2d enemy = other.gameObject.GetComponent<EnemyAI2d>();
+                enemy.BeInjured(damage);
                 Destroy(gameObject);
                 isDied = true;
             }

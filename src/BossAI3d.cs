@@ -201,13 +201,13 @@ public class BossAI3d : MonoBehaviour {
 			transform.position = logicPoint.position;
 
 		// StageUpdate runs first so that end-of-stage results are taken before this frame's state
-		// changes. The state is settled on arrival in ApplyMovement, then advanced in ApplayState,
+		// changes. The state is settled on arrival in ApplyMovement, then advanced in ApplyState,
 		// and only then animated.
 		StageUpdate ();
 		CheckSoldierList ();
 
 		ApplyMovement ();
-		ApplayState ();
+		ApplyState ();
 		ApplyAnimation ();
 	}
 
@@ -236,7 +236,7 @@ public class BossAI3d : MonoBehaviour {
 			boss.transform.Translate(new Vector3(moveSpeed * Time.deltaTime, 0, 0));
 	}
 
-	void ApplayState() {
+	void ApplyState() {
 		if (state == State.DIE)
 			return;
 
@@ -265,9 +265,9 @@ public class BossAI3d : MonoBehaviour {
 				}
 			}
 
-			// IsMaigcCoolDown is evaluated first, so magicCD ticks every frame and magicCoolDown
+			// IsMagicCoolDown is evaluated first, so magicCD ticks every frame and magicCoolDown
 			// is refreshed before the ATTACK_CASTLE block reads it.
-			if (IsMaigcCoolDown() && roarDuring == 0 && IsAttackEnd())
+			if (IsMagicCoolDown() && roarDuring == 0 && IsAttackEnd())
 				state = State.ATTACK_CASTLE;
 
 			if (state == State.ATTACK_LAND) {
@@ -380,7 +380,7 @@ public class BossAI3d : MonoBehaviour {
 			
 			// Called only for its side effect of keeping magicCD counting down and magicCoolDown
 			// current while arrived.
-			if (IsMaigcCoolDown()) {}
+			if (IsMagicCoolDown()) {}
 			
 			if (state == State.ATTACK_LAND) {
 				if (IsAttackCoolDown()) {
@@ -547,7 +547,7 @@ public class BossAI3d : MonoBehaviour {
 		return false;
 	}
 
-	bool IsMaigcCoolDown() {
+	bool IsMagicCoolDown() {
 		magicCD -= Time.deltaTime;
 		if (magicCD <= 0) {
 			magicCD = 0;
@@ -786,8 +786,8 @@ public class BossAI3d : MonoBehaviour {
 			Destroy(dizzyEffect);
 
 		// The boss's death ends the stage for every regular enemy as well.
-		EnemyAI2d[] enemyTypes = FindObjectsOfType(typeof(EnemyAI2d)) as EnemyAI2d[];
-		foreach(EnemyAI2d currentEnemy in enemyTypes){
+		EnemyAI2d[] enemies = FindObjectsOfType(typeof(EnemyAI2d)) as EnemyAI2d[];
+		foreach(EnemyAI2d currentEnemy in enemies){
 			currentEnemy.life = 0;
 		}
 

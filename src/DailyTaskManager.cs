@@ -15,9 +15,9 @@ public class DailyTaskManager : MonoBehaviour {
 	/// </summary>
 	const int TYPE1_KILL_ZOMBIES = 11;
 	const int TYPE1_KILL_BOSS = 12;
-	const int TYPE1_COMPLETE_20STAGES = 13;
-	const int TYPE1_GET_5S = 14;
-	const int TYPE2_FIND_10GEMS = 21;
+	const int TYPE1_COMPLETE_10STAGES = 13;
+	const int TYPE1_GET_3S = 14;
+	const int TYPE2_FIND_4GEMS = 21;
 	const int TYPE2_RELEASE_SPELL = 22;
 	const int TYPE2_TRAIN_SOLDIERS = 23;
 	const int TYPE2_UPGRADE_SKILL = 24;
@@ -174,14 +174,14 @@ public class DailyTaskManager : MonoBehaviour {
 		// The date uses local device time. Crossing midnight or changing the clock gives a new set
 		// of tasks on the next Start.
 		string dateTime = PlayerPrefs.GetString ("TaskDate");
-		string ts = System.DateTime.Now.ToString ("yyyy-MM-dd");
-		if (ts != dateTime) {  //new day
-			PlayerPrefs.SetString("TaskDate",ts);
+		string today = System.DateTime.Now.ToString ("yyyy-MM-dd");
+		if (today != dateTime) {  //new day
+			PlayerPrefs.SetString("TaskDate",today);
 
 			// Random.Range with ints excludes the upper bound, giving 11 to 14 here and 21 to 25
 			// below. A new variant needs the bound raised as well.
 			task1 = Random.Range(TYPE1_KILL_ZOMBIES,15);
-			task2 = Random.Range(TYPE2_FIND_10GEMS,26);
+			task2 = Random.Range(TYPE2_FIND_4GEMS,26);
 			task3 = TYPE3_OFFERWALL;  //we don't need to random a task.
 
 			//reset all the counter;
@@ -235,13 +235,13 @@ public class DailyTaskManager : MonoBehaviour {
 			gold1.SetActive(false);
 			gem1.SetActive(true);
 			break;
-		case TYPE1_COMPLETE_20STAGES:
+		case TYPE1_COMPLETE_10STAGES:
 			task1Title.text = TASK1_COMPLETE_STAGE;
 			rewardNum1.text = TASK1_COMPLETE_STAGE_REWARD;
 			gold1.SetActive(true);
 			gem1.SetActive(false);
 			break;
-		case TYPE1_GET_5S:
+		case TYPE1_GET_3S:
 			task1Title.text = TASK1_GET_S;
 			rewardNum1.text = TASK1_GET_S_REWARD;
 			gold1.SetActive(false);
@@ -250,7 +250,7 @@ public class DailyTaskManager : MonoBehaviour {
 		}
 
 		switch (task2) {
-		case TYPE2_FIND_10GEMS:
+		case TYPE2_FIND_4GEMS:
 			task2Title.text = TASK2_FIND_GEM;
 			rewardNum2.text = TASK2_FIND_GEM_REWARD;
 			gold2.SetActive(true);
@@ -370,11 +370,11 @@ public class DailyTaskManager : MonoBehaviour {
 			GameConstants.AddGem(4);
 			GameConstants.SaveGem();
 			break;
-		case TYPE1_COMPLETE_20STAGES:
+		case TYPE1_COMPLETE_10STAGES:
 			GameConstants.AddCoin((int)1350);
 			GameConstants.SaveCoin();
 			break;
-		case TYPE1_GET_5S:
+		case TYPE1_GET_3S:
 			GameConstants.AddGem(2);
 			GameConstants.SaveGem();
 			break;
@@ -393,7 +393,7 @@ public class DailyTaskManager : MonoBehaviour {
 		PlayerPrefs.SetInt ("TASK2_GOT_REWARD", task2_got_reward);
 
 		switch (task2) {
-		case TYPE2_FIND_10GEMS:
+		case TYPE2_FIND_4GEMS:
 			GameConstants.AddCoin(500);
 			GameConstants.SaveCoin();
 			break;
@@ -588,15 +588,15 @@ public class DailyTaskManager : MonoBehaviour {
 	}
 	static public bool isTask1_Complete_Stage()
 	{
-		return task1 == TYPE1_COMPLETE_20STAGES && !task1Completed;
+		return task1 == TYPE1_COMPLETE_10STAGES && !task1Completed;
 	}
-	static public bool isTask1_Get_5s()
+	static public bool isTask1_Get_3s()
 	{
-		return task1 == TYPE1_GET_5S && !task1Completed;
+		return task1 == TYPE1_GET_3S && !task1Completed;
 	}
 	static public bool isTask2_FindGems()
 	{
-		return task2 == TYPE2_FIND_10GEMS && !task2Completed;
+		return task2 == TYPE2_FIND_4GEMS && !task2Completed;
 	}
 	static public bool isTask2_ReleaseSpell()
 	{
@@ -668,7 +668,7 @@ public class DailyTaskManager : MonoBehaviour {
 						task1CanReward = true;
 				}
 				break;
-			case TYPE1_COMPLETE_20STAGES:
+			case TYPE1_COMPLETE_10STAGES:
 				progress1 = (task1Counter * 1.0f) / 10f;
 				if (task1Counter >= 10) {
 					task1Completed = true;
@@ -676,7 +676,7 @@ public class DailyTaskManager : MonoBehaviour {
 						task1CanReward = true;
 				}
 				break;
-			case TYPE1_GET_5S:
+			case TYPE1_GET_3S:
 				progress1 = (task1Counter * 1.0f) / 3f;
 				if (task1Counter >= 3) {
 					task1Completed = true;
@@ -690,7 +690,7 @@ public class DailyTaskManager : MonoBehaviour {
 		
 		if (!task2Completed) {
 			switch (task2) {
-			case TYPE2_FIND_10GEMS:
+			case TYPE2_FIND_4GEMS:
 				progress2 = (task2Counter * 1.0f) / 4f;
 				if (task2Counter >= 4) {
 					task2Completed = true;

@@ -5,7 +5,7 @@ public class DragonDieScaler : MonoBehaviour {
 	private Vector3 scaleTo=new Vector3(0.2f,0.2f,1);
 	private GameObject dieEffectPrefab;
 	
-	private static string locDragon = "Enemys/blood";
+	private static string locBlood = "Enemys/blood";
 	public float shakeTime=.2f;
 	public Vector3 shakeVct=new Vector3(0.01f,0.01f,0f);
 	public bool isShake;
@@ -21,7 +21,7 @@ public class DragonDieScaler : MonoBehaviour {
 		if(isPause){
 			sprite=gameObject.GetComponent<tk2dAnimatedSprite>();
 		}
-		dieEffectPrefab=(GameObject)Resources.Load(locDragon,typeof(GameObject));
+		dieEffectPrefab=(GameObject)Resources.Load(locBlood,typeof(GameObject));
 	}
 	
 	public void DieAnim(){

@@ -92,40 +92,40 @@ public class EndPageCtr : MonoBehaviour {
     /// </summary>
     private void ScoreAndBonus()
     {
-        float 计算基准;
+        float baseCoin;
         if (GameConstants.Stage <= 180)
         {
-            计算基准 = 200 + GameConstants.Stage * 18;
+            baseCoin = 200 + GameConstants.Stage * 18;
         }
         else
         {
-            计算基准 = 3000 + GameConstants.Stage * 4;
+            baseCoin = 3000 + GameConstants.Stage * 4;
         }
         if (isWin)
         {
             if (life == 100)
             {
                 scoreTexs = ScoreS;
-                计算基准 *= 1.5f;
+                baseCoin *= 1.5f;
             }
             else if (life >= 80)
             {
                 scoreTexs = ScoreA;
-                计算基准 *= 0.8f;
+                baseCoin *= 0.8f;
             }
             else if (life >= 50)
             {
                 scoreTexs = ScoreB;
-                计算基准 *= 0.6f;
+                baseCoin *= 0.6f;
             }
             else
             {
                 scoreTexs = ScoreC;
-                计算基准 *= 0.4f;
+                baseCoin *= 0.4f;
             }
 
             // The cast truncates, so an A grade on stage 10 gives 380 * 0.8 = 304.
-            bonus_Coin = ((int)计算基准);
+            bonus_Coin = (int)baseCoin;
 
             // This still tests the stage just cleared, because the increment comes below.
             // Random.Range with ints excludes the upper bound, so this gives 3 to 5 gems.
@@ -141,7 +141,7 @@ public class EndPageCtr : MonoBehaviour {
             // The increment comes after the rewards are worked out, so TapToContinue compares the
             // next stage number.
             GameConstants.Stage++;
-            GameConstants.stateThisSession++;
+            GameConstants.stageThisSession++;
             if (DailyTaskManager.isTask1_Complete_Stage()) DailyTaskManager.task1Counter++;
 
         }
@@ -169,7 +169,7 @@ public class EndPageCtr : MonoBehaviour {
         // ScoreS is only chosen on a win at exactly 100 life.
         if (scoreTexs == ScoreS)
         {
-            if (DailyTaskManager.isTask1_Get_5s())
+            if (DailyTaskManager.isTask1_Get_3s())
             {
                 DailyTaskManager.task1Counter++;
             }
@@ -366,8 +366,8 @@ public class EndPageCtr : MonoBehaviour {
                 }
 
                 // This shows an ad on every tenth stage cleared this session, counted by
-                // stateThisSession in ScoreAndBonus.
-                if (GameConstants.stateThisSession % 10 == 0 && GameConstants.isAdFree == 0 && GameConstants.hasShowedVungleThisSession <= 2 && Heyzap.HZIncentivizedAd.IsAvailable())
+                // stageThisSession in ScoreAndBonus.
+                if (GameConstants.stageThisSession % 10 == 0 && GameConstants.isAdFree == 0 && GameConstants.hasShowedVungleThisSession <= 2 && Heyzap.HZIncentivizedAd.IsAvailable())
                 {
                     Heyzap.HZIncentivizedAd.Show();
                 }

@@ -53,9 +53,9 @@ public class FireLogic : MonoBehaviour {
 	void OnTriggerEnter (Collider other) {
 		if(isDie) return;
 		if (other.gameObject.CompareTag(Tags.TAG_ENEMY) || other.gameObject.CompareTag(Tags.TAG_DRAGON)) {
-			EnemyAI2d temp = other.gameObject.GetComponent<EnemyAI2d>();
-			if(!temp.IsDied()){
-				temp.HitByMagic_Fire(burnTime, damage);
+			EnemyAI2d enemy = other.gameObject.GetComponent<EnemyAI2d>();
+			if(!enemy.IsDied()){
+				enemy.HitByMagic_Fire(burnTime, damage);
 			}
 		}
 	}

@@ -8,7 +8,7 @@ using System.Collections;
 public class GameConstants : MonoBehaviour {
 
 	
-	public static int stateThisSession=0;
+	public static int stageThisSession=0;
 	
 	public static int hasShowedVungleThisSession=0;
 	public static bool isInstallFreedom=false;

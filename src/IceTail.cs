@@ -47,9 +47,9 @@ public class IceTail : MonoBehaviour {
 	void OnTriggerEnter (Collider other) {
 		if(isDie) return;
 		if (other.gameObject.CompareTag(Tags.TAG_ENEMY) || other.gameObject.CompareTag(Tags.TAG_DRAGON)) {
-			EnemyAI2d temp = other.gameObject.GetComponent<EnemyAI2d>();
-			if(!temp.IsDied()){
-				temp.HitByMagic_Ice(freezeTime, damage);
+			EnemyAI2d enemy = other.gameObject.GetComponent<EnemyAI2d>();
+			if(!enemy.IsDied()){
+				enemy.HitByMagic_Ice(freezeTime, damage);
 			}
 		}
 	}

@@ -36,9 +36,9 @@ public class LightLogic : MonoBehaviour {
 
 	void OnTriggerEnter (Collider other) {
 		if (other.gameObject.CompareTag(Tags.TAG_ENEMY) || other.gameObject.CompareTag(Tags.TAG_DRAGON)) {
-			EnemyAI2d temp = other.gameObject.GetComponent<EnemyAI2d>();
-			if(!temp.IsDied()){
-				temp.HitByMagic_Lighting(paralyzeTime, damage);
+			EnemyAI2d enemy = other.gameObject.GetComponent<EnemyAI2d>();
+			if(!enemy.IsDied()){
+				enemy.HitByMagic_Lighting(paralyzeTime, damage);
 			}
 		}
 	}

@@ -33,9 +33,9 @@ public class SpecialOfferManager : MonoBehaviour {
 
 	private float timer = 0;
 
-	TimeSpan ts1;
-	TimeSpan ts2 = new TimeSpan(24, 0, 0);
-	TimeSpan ts;
+	TimeSpan timeOfDay;
+	TimeSpan oneDay = new TimeSpan(24, 0, 0);
+	TimeSpan timeLeft;
 
 	void Start(){
 		string dateTime = PlayerPrefs.GetString ("OfferDate");
@@ -64,11 +64,11 @@ public class SpecialOfferManager : MonoBehaviour {
 
 			// Counts down to local midnight, so at 18:30:15 it shows "5:29:45". Fields are not
 			// zero padded, so 9 seconds shows as "9".
-			ts1 = new TimeSpan(DateTime.Now.Hour,DateTime.Now.Minute,DateTime.Now.Second);
-			ts = ts2.Subtract(ts1).Duration();
+			timeOfDay = new TimeSpan(DateTime.Now.Hour,DateTime.Now.Minute,DateTime.Now.Second);
+			timeLeft = oneDay.Subtract(timeOfDay).Duration();
 
-			countdown.text = ts.Hours.ToString()
-				+ ":" + ts.Minutes.ToString() + ":" + ts.Seconds.ToString();
+			countdown.text = timeLeft.Hours.ToString()
+				+ ":" + timeLeft.Minutes.ToString() + ":" + timeLeft.Seconds.ToString();
 
 		}
 
@@ -96,11 +96,11 @@ public class SpecialOfferManager : MonoBehaviour {
 			// Refreshes the label once a second while the offer button is visible.
 			if(timer >= 1){
 				timer = 0;
-				ts1 = new TimeSpan(DateTime.Now.Hour,DateTime.Now.Minute,DateTime.Now.Second);
-				ts = ts2.Subtract(ts1).Duration();
+				timeOfDay = new TimeSpan(DateTime.Now.Hour,DateTime.Now.Minute,DateTime.Now.Second);
+				timeLeft = oneDay.Subtract(timeOfDay).Duration();
 				
-				countdown.text = ts.Hours.ToString()
-					+ ":" + ts.Minutes.ToString() + ":" + ts.Seconds.ToString();
+				countdown.text = timeLeft.Hours.ToString()
+					+ ":" + timeLeft.Minutes.ToString() + ":" + timeLeft.Seconds.ToString();
 				countdownOut.text = countdown.text;
 			}
 		}
