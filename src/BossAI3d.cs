@@ -836,7 +836,7 @@ public class BossAI3d : MonoBehaviour {
 					// The game is paused before the end animation scene is loaded on top of the
 					// current one.
 					Time.timeScale = 0;
-					AsyncOperation async = Application.LoadLevelAdditiveAsync("EndAnimUI");
+					Application.LoadLevelAdditiveAsync("EndAnimUI");
 				}
 				EndPageCtr.SetData(GameConstants.Stage,  
 				                   GameConstants.KillEnemyNum, castle.life * 1f / castle.totalLife, Time.timeSinceLevelLoad,  true);
@@ -852,7 +852,7 @@ public class BossAI3d : MonoBehaviour {
 		// timeScale is zeroed only after the wait, because WaitForSeconds uses scaled time and
 		// would never finish at a time scale of 0.
 		Time.timeScale = 0;
-		AsyncOperation async = Application.LoadLevelAsync("GameOverUI");
+		Application.LoadLevelAsync("GameOverUI");
 	}
 
 }

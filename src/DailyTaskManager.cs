@@ -371,7 +371,7 @@ public class DailyTaskManager : MonoBehaviour {
 			GameConstants.SaveGem();
 			break;
 		case TYPE1_COMPLETE_10STAGES:
-			GameConstants.AddCoin((int)1350);
+			GameConstants.AddCoin(1350);
 			GameConstants.SaveCoin();
 			break;
 		case TYPE1_GET_3S:
@@ -497,8 +497,7 @@ public class DailyTaskManager : MonoBehaviour {
 			task1_UnComplete.SetActive (true);
 			progressLabel1.gameObject.SetActive(true);
 			// The value is truncated, so 37 of 50 kills gives 0.74 and shows as "74%".
-			int tem = (int)(progress1*100);
-			progressLabel1.text = "" + tem +"%";
+			progressLabel1.text = "" + (int)(progress1*100) +"%";
 		}
 		
 		//task2
@@ -518,8 +517,7 @@ public class DailyTaskManager : MonoBehaviour {
 		else {
 			task2_UnComplete.SetActive (true);
 			progressLabel2.gameObject.SetActive(true);
-			int tem =(int)( progress2*100);
-			progressLabel2.text ="" + tem + "%";
+			progressLabel2.text ="" + (int)(progress2*100) + "%";
 		}
 		
 		//task3
