@@ -17,7 +17,7 @@ public class ArrowCtr : MonoBehaviour {
 	private Vector3 initScreenPosition=Vector3.zero;
 	public bool isAutoShoot;
 	private float timer;
-	private UICtr uiCtroller;
+	private UICtr uiController;
 	private MusicManager musicManager;
 	
 	private string[] wpsName={"Wp1_1","Wp1_2","Wp1_3","Wp2_1","Wp2_2","Wp2_3","Wp3_1","Wp3_2","Wp3_3",
@@ -82,7 +82,7 @@ public class ArrowCtr : MonoBehaviour {
 		// Index is the agility level after the weapon bonus and must stay within 0–40. The first
 		// shot fires at once because the timer starts full. Level 0 gives 0.65 s between shots.
 		timer = interval = agilityList[GameConstants.AgilityLv];
-		uiCtroller = (UICtr)Camera.main.GetComponent("UICtr");
+		uiController = (UICtr)Camera.main.GetComponent("UICtr");
 		
 		GUIUtility.hotControl = 0;
 	}
@@ -116,7 +116,7 @@ public class ArrowCtr : MonoBehaviour {
 			return;
 		if (GameConstants.Stage == 0) {
 		} else if(isMobilePlatform){
-			if(Input.touchCount!=0 && GUIUtility.hotControl==0 && !uiCtroller.IsHandleByUI()){
+			if(Input.touchCount!=0 && GUIUtility.hotControl==0 && !uiController.IsHandleByUI()){
 				if(Input.GetTouch(0).phase==TouchPhase.Began || Input.GetTouch(0).phase==TouchPhase.Moved){
 					initScreenPosition = Camera.main.WorldToScreenPoint(currWp.transform.position);
 					angle = Mathf.Rad2Deg*Mathf.Atan2(Input.GetTouch(0).position.x-initScreenPosition.x, Input.GetTouch(0).position.y-initScreenPosition.y);
@@ -142,7 +142,7 @@ public class ArrowCtr : MonoBehaviour {
 			}else if(Input.touchCount==0) {
 				start = false;
 			}
-		}else if(Input.GetMouseButton(0) && GUIUtility.hotControl==0 && !uiCtroller.IsHandleByUI()){
+		}else if(Input.GetMouseButton(0) && GUIUtility.hotControl==0 && !uiController.IsHandleByUI()){
 
 			
 			initScreenPosition = Camera.main.WorldToScreenPoint(currWp.transform.position);

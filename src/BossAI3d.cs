@@ -828,7 +828,7 @@ public class BossAI3d : MonoBehaviour {
 					GameObject.FindGameObjectWithTag("MainCamera").GetComponent<UICtr>().isOver = true ;
 					// The boss itself counts as one kill.
 					GameConstants.KillEnemyNum++;
-					StartCoroutine (OpenGameOverImmediatly());
+					StartCoroutine (OpenGameOverImmediately());
 
 					if (DailyTaskManager.isTask1_KillBoss())
 						DailyTaskManager.task1Counter++;
@@ -847,7 +847,7 @@ public class BossAI3d : MonoBehaviour {
 		}
 	}
 
-	IEnumerator OpenGameOverImmediatly() {
+	IEnumerator OpenGameOverImmediately() {
 		yield return new WaitForSeconds(1);
 		// timeScale is zeroed only after the wait, because WaitForSeconds uses scaled time and
 		// would never finish at a time scale of 0.

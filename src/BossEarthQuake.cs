@@ -40,10 +40,10 @@ public class BossEarthQuake : MonoBehaviour {
 		// Once this is set, the wave hits no more soldiers during the 1.5 s before the object is
 		// destroyed.
 		isDie = true;
-		StartCoroutine(DestoryAll());
+		StartCoroutine(DestroyAll());
 	}
 	
-	IEnumerator DestoryAll(){
+	IEnumerator DestroyAll(){
 		// This lets particles already emitted fade out before the object goes.
 		yield return new WaitForSeconds(1.5f);
 		Destroy(this.gameObject);

@@ -104,7 +104,7 @@ public class DailyTaskManager : MonoBehaviour {
 	static bool task3Completed;
 	static bool completeAll;
 
-	static public bool hasCompetedTask;
+	static public bool hasCompletedTask;
 
 	/// <summary>
 	/// True only while a reward is earned and not yet taken. The got_reward flags keep them from
@@ -194,7 +194,7 @@ public class DailyTaskManager : MonoBehaviour {
 			task2Completed = false;
 			task3Completed = false;
 			completeAll = false;
-			hasCompetedTask = false;
+			hasCompletedTask = false;
 
 			task1CanReward = false;
 			task2CanReward = false;
@@ -625,10 +625,10 @@ public class DailyTaskManager : MonoBehaviour {
 		// && binds tighter than ||. The tips badge shows while any reward is waiting to be
 		// claimed.
 		if (task1Completed && task1CanReward || task2Completed && task2CanReward || task3Completed && task3CanReward || completeAllCanReward) {
-			hasCompetedTask = true;
+			hasCompletedTask = true;
 			tips.SetActive(true);
 		} else {
-			hasCompetedTask = false;
+			hasCompletedTask = false;
 			tips.SetActive(false);
 		}
 		

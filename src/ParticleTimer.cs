@@ -9,15 +9,15 @@ public class ParticleTimer : MonoBehaviour{
     public GameObject root;
     public bool isEnemy = false;
 
-    ParticleEmitter emmitter;
+    ParticleEmitter emitter;
 
     //初始化
     void Awake()
     {
-        emmitter = GetComponent<ParticleEmitter>();
-        if (emmitter != null)
+        emitter = GetComponent<ParticleEmitter>();
+        if (emitter != null)
         {
-            emmitter.emit = false;
+            emitter.emit = false;
         }
     }
     // Use this for initialization
@@ -30,9 +30,9 @@ public class ParticleTimer : MonoBehaviour{
     {
         yield return new WaitForSeconds(waiting);
 
-        if (emmitter != null)
+        if (emitter != null)
         {
-            emmitter.emit = true;
+            emitter.emit = true;
         }
 
         StartCoroutine(DoDestroy());
@@ -43,9 +43,9 @@ public class ParticleTimer : MonoBehaviour{
         yield return new WaitForSeconds(duration);
         if (isDestroy == false)
         {
-            if (emmitter != null)
+            if (emitter != null)
             {
-                emmitter.emit = false;
+                emitter.emit = false;
             }
         }
         else

@@ -107,14 +107,14 @@ public class SoldiersManager : MonoBehaviour {
 		// cases can reject before anything is spent.
 		if (Soldier1 != null){
 			musicManager.PlaySound(MusicManager.GAME_SOD_HORN, 1f);
-			// Both soldiers stay inactive for a second while the door plays, and initSolders
+			// Both soldiers stay inactive for a second while the door plays, and initSoldiers
 			// enables them.
 			Soldier1.active = false;
 			Soldier2.active = false;
 			Soldier1.transform.position = InPos;
 			Instantiate(Door);
 			Soldier2.transform.position = OutPos;
-			StartCoroutine(initSolders(Soldier1, Soldier2));
+			StartCoroutine(initSoldiers(Soldier1, Soldier2));
 		}
 		else{
 			return false;
@@ -154,7 +154,7 @@ public class SoldiersManager : MonoBehaviour {
 			Soldier1.transform.position = InPos;
 			Instantiate(Door);
 			Soldier2.transform.position = OutPos;
-			StartCoroutine(initSolders(Soldier1, Soldier2));
+			StartCoroutine(initSoldiers(Soldier1, Soldier2));
 		}
 		else{
 			return false;
@@ -164,10 +164,10 @@ public class SoldiersManager : MonoBehaviour {
 	
 	
 	
-	IEnumerator initSolders(GameObject solder, GameObject solder2){
+	IEnumerator initSoldiers(GameObject soldier, GameObject soldier2){
 		yield return new WaitForSeconds(1f);
-		solder.active = true;
-		solder2.active = true;
+		soldier.active = true;
+		soldier2.active = true;
 	}
 	
 	void Update(){

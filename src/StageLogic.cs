@@ -90,7 +90,7 @@ public class StageLogic : MonoBehaviour
 			if(IsEnd()){
 				// WaitForSeconds uses scaled time, so timeScale is set to 0 only after the
 				// one-second delay.
-				StartCoroutine(OpenGameOverImmediatly());
+				StartCoroutine(OpenGameOverImmediately());
 			}else{
 				// Pauses immediately. Story mode hands off to StoryLevelManager; other stages load
 				// EndAnimUI additively.
@@ -106,7 +106,7 @@ public class StageLogic : MonoBehaviour
 		}
 	}
 	
-	IEnumerator OpenGameOverImmediatly(){
+	IEnumerator OpenGameOverImmediately(){
 		yield return new WaitForSeconds(1);
 		
 		Time.timeScale = 0;
